@@ -50,5 +50,6 @@ void Start()
 		PlayerPrefs.Save();
 	}
 	public void PauseOnOff() {
+		Time.timeScale = (Time.timeScale == 0) ? 1 : 0;
     }
 }

@@ -60,7 +60,7 @@ public static class Host
 		mainCamera.AddComponent<Camera>();
 		mainCamera.AddComponent<CameraScript>();
 		cards = new GameObject("Cards").AddComponent<CardScript>();
-		// As the scene file does, each field gets its own object, named after the field.
+		// As the scene file does: each Text and InputField on its own object, named after its field.
 		foreach (FieldInfo field in typeof(CardScript).GetFields())
 			if (field.FieldType == typeof(Material))
 				field.SetValue(cards, new Material { name = field.Name });

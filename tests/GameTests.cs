@@ -118,6 +118,15 @@ public class GameTests
 		Host.Do("wait 0.7");
 		Assert.Equal(4, Board().Count);
 		Assert.DoesNotContain(Board(), card => card.name == pair.Key);
+		// A card left turned when a new board is dealt does not pair with the new board's first card.
+		Click(Board()[0]);
+		Host.Do("wait 0.2");
+		pair = DealBoardOne()[0];
+		Click(pair.First());
+		Host.Do("wait 0.2");
+		Click(pair.Last());
+		Host.Do("wait 0.7");
+		Assert.Equal(4, Board().Count);
 	}
 
 	[Fact]

@@ -441,6 +441,7 @@ public class CardScript : MonoBehaviour
 		GameObject[] cardArray = allCards;
 		for (int length = cardArray.Length; index < length; index++)
 			Destroy(cardArray[index]);
+		name01 = string.Empty;
 	}
 	
 	public virtual void Timer() 

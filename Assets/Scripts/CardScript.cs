@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 
@@ -371,21 +370,19 @@ public class CardScript : MonoBehaviour
 	/// <summary>
 	/// Only waits; calling it through StartCoroutine does not delay the caller.
 	/// </summary>
-	public virtual IEnumerator gamePause(object pauseSec) 
+	public virtual IEnumerator gamePause(float pauseSec) 
 	{
-		// The argument arrives boxed and must hold a float; passing an int such as 1 depends on
-		// UnboxSingle converting it.
-		yield return new WaitForSeconds((float)RuntimeServices.UnboxSingle(pauseSec));
+		yield return new WaitForSeconds(pauseSec);
 	}
 
 	/// <summary>
 	/// Keeps clicks closed for the given time and then reopens them, whatever else set mouseClick
 	/// meanwhile.
 	/// </summary>
-	public virtual IEnumerator gamePauseClick(object pauseSec) 
+	public virtual IEnumerator gamePauseClick(float pauseSec) 
 	{
 		mouseClick = false;
-		yield return new WaitForSeconds((float)RuntimeServices.UnboxSingle(pauseSec));
+		yield return new WaitForSeconds(pauseSec);
 		mouseClick = true;
 	}
 
@@ -393,11 +390,11 @@ public class CardScript : MonoBehaviour
 	public virtual void mousePlay() => mouseClick = true;
 	public virtual void timeStart() => Time.timeScale = 1;
 
-	public virtual Sprite SearchInArray(object nameKey) 
+	public virtual Sprite SearchInArray(string nameKey) 
 	{
-		for (int i = 0; i < AllSprites.Length; i = (i + 1)) 
+		for (int i = 0; i < AllSprites.Length; i++) 
 		{
-			if (RuntimeServices.EqualityOperator(AllSprites[i].name, nameKey))
+			if (AllSprites[i].name == nameKey)
 				return AllSprites[i];
 		}
 		return null;

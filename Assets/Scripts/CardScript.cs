@@ -127,12 +127,8 @@ public class CardScript : MonoBehaviour
 		{
 			if ((tempTime1 < Time.time) && (tempTimeOn1 == true)) 
 			{
-				GameObject[] allCards;
-				allCards = GameObject.FindGameObjectsWithTag("cards");
-				int index = 0;
-				GameObject[] cardArray = allCards;
-				for (int length = cardArray.Length; index < length; index++)
-					StartCoroutine(Rotation(cardArray[index].transform, new Vector3( 0, -180, 0), 0.2f));
+				foreach (GameObject oneCard in GameObject.FindGameObjectsWithTag("cards"))
+					StartCoroutine(Rotation(oneCard.transform, new Vector3( 0, -180, 0), 0.2f));
 				tempTime1 = 0;
 				tempTimeOn1 = false;
 				tempTimeOn2 = true;
@@ -140,24 +136,16 @@ public class CardScript : MonoBehaviour
 			}
 			if ((tempTime2 < Time.time) && (tempTimeOn2 == true)) 
 			{
-				GameObject[] allCards;
-				allCards = GameObject.FindGameObjectsWithTag("cards");
-				int index = 0;
-				GameObject[] cardArray = allCards;
-				for (int length = cardArray.Length; index < length; index++)
-					StartCoroutine(Rotation(cardArray[index].transform, new Vector3( 0, 180, 0), 0.2f));
+				foreach (GameObject oneCard in GameObject.FindGameObjectsWithTag("cards"))
+					StartCoroutine(Rotation(oneCard.transform, new Vector3( 0, 180, 0), 0.2f));
 				tempTime2 = 0;
 				tempTimeOn2 = false;
 				tempTimeOn3 = true;
 			}
 			if (tempTimeOn3 == true) 
 			{
-				GameObject[] allCards;
-				allCards = GameObject.FindGameObjectsWithTag("cards");
-				int index = 0;
-				GameObject[] cardArray = allCards;
-				for (int length = cardArray.Length; index < length; index++)
-					cardArray[index].layer = 0;
+				foreach (GameObject oneCard in GameObject.FindGameObjectsWithTag("cards"))
+					oneCard.layer = 0;
 				tempTimeOn3 = false;
 				// The game time counts from this point, after the preview, not from the board
 				// being built.
@@ -176,17 +164,17 @@ public class CardScript : MonoBehaviour
 			// The first card of a pair is only taken while name01 is empty; the second branch
 			// compares names, so the two cards of a pair must share the same GameObject name,
 			// which Resp gives them from one animal entry.
-			if (( hitInfo.collider != (Object) (null) ) && ( name01 == string.Empty ) && ( hitInfo.collider.gameObject.tag == "cards" )) 
+			if (( hitInfo.collider != null ) && ( name01 == string.Empty ) && ( hitInfo.collider.gameObject.tag == "cards" )) 
 			{
-				find01 = hitInfo.collider.gameObject as GameObject;
+				find01 = hitInfo.collider.gameObject;
 				find01.layer = 2;
 				name01 = hitInfo.collider.name;
 				StartCoroutine(Rotation(find01.transform, new Vector3( 0, 180, 0), 0.1f));
 				StartCoroutine(gamePauseClick(0.11f));
 			}
-			else if (( hitInfo.collider != (Object) (null) ) && ( name01 != string.Empty ) && ( hitInfo.collider.gameObject.tag == "cards" )) 
+			else if (( hitInfo.collider != null ) && ( name01 != string.Empty ) && ( hitInfo.collider.gameObject.tag == "cards" )) 
 			{
-				find02 = hitInfo.collider.gameObject as GameObject;
+				find02 = hitInfo.collider.gameObject;
 				find02.layer = 2;
 				name02 = hitInfo.collider.name;
 				StartCoroutine(Rotation(find02.transform, new Vector3( 0, 180, 0), 0.1f));
@@ -304,17 +292,15 @@ public class CardScript : MonoBehaviour
 				cardBack.name = animalNames[animalIndex] + "fon";
 				cardBack.tag = "cards";
 				cardBack.layer = 2;
-				BoxCollider2D boxCollider = cardBack.AddComponent(typeof(BoxCollider2D)) as BoxCollider2D;
+				BoxCollider2D boxCollider = cardBack.AddComponent<BoxCollider2D>();
 				boxCollider.size = new Vector3(cardSize, cardSize);
 				boxCollider.isTrigger = true;
 				Transform cardTransform = cardBack.transform;
 				cardTransform.localScale = new Vector3(rel, rel, 1);
-				Vector3 position = (Vector3)positions[positionIndex];
 				// Layout values are authored for a 768 or 1536 pixel height and scaled by rel.
 				// Example: on a 600 pixel screen rel is 0.78125, so x = 285 becomes about 222.7.
-				position = Vector3.Scale((Vector3)positions[positionIndex], new Vector3(rel, rel, 1));
-				cardTransform.position = position;
-				SpriteRenderer spriteRenderer = cardBack.AddComponent(typeof(SpriteRenderer)) as SpriteRenderer;
+				cardTransform.position = Vector3.Scale((Vector3)positions[positionIndex], new Vector3(rel, rel, 1));
+				SpriteRenderer spriteRenderer = cardBack.AddComponent<SpriteRenderer>();
 				if (cardSize == 85)
 				   spriteRenderer.material = Material128fon;
 				else if ((cardSize == 256) || (cardSize == 210) || (cardSize == 170) || (cardSize == 128) || (cardSize == 105))
@@ -337,7 +323,7 @@ public class CardScript : MonoBehaviour
 				cardTransform.parent = cardBack.transform;
 				cardTransform.localPosition = new Vector3(0, 0, 1);
 				cardTransform.localRotation = Quaternion.Euler(0, 0, 0);
-				spriteRenderer = cardFace.AddComponent(typeof(SpriteRenderer)) as SpriteRenderer;
+				spriteRenderer = cardFace.AddComponent<SpriteRenderer>();
 				if (cardSize == 85)
 				   spriteRenderer.material = Material128card;
 				else if ((cardSize == 256) || (cardSize == 210) || (cardSize == 170) || (cardSize == 128) || (cardSize == 105))
@@ -432,12 +418,8 @@ public class CardScript : MonoBehaviour
 	/// </summary>
 	public virtual void DestroyAll() 
 	{
-		GameObject[] allCards;
-		allCards = GameObject.FindGameObjectsWithTag("cards");
-		int index = 0;
-		GameObject[] cardArray = allCards;
-		for (int length = cardArray.Length; index < length; index++)
-			Destroy(cardArray[index]);
+		foreach (GameObject oneCard in GameObject.FindGameObjectsWithTag("cards"))
+			Destroy(oneCard);
 		name01 = string.Empty;
 	}
 	

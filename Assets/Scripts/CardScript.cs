@@ -10,7 +10,7 @@ public class CardScript : MonoBehaviour
 	private string name02 = string.Empty;
 	private GameObject find01;
 	private GameObject find02;
-	private int vsego;
+	private int cardsLeft;
 	private int gameNum = 1;
 	private bool mouseClick;
 	private bool pauseTimer;
@@ -105,7 +105,7 @@ public class CardScript : MonoBehaviour
 
 	public virtual void Update() 
 	{
-		if ((vsego != 0) && (gameBegin == 2)) 
+		if ((cardsLeft != 0) && (gameBegin == 2)) 
 		{
 			Timer();
 			if (res == 768) 
@@ -154,7 +154,7 @@ public class CardScript : MonoBehaviour
 				StartCoroutine(gamePauseClick(1));
 			}
 		}
-		if ( (Input.GetMouseButtonDown(0)) && (mouseClick == true) && (vsego != 0)) 
+		if ( (Input.GetMouseButtonDown(0)) && (mouseClick == true) && (cardsLeft != 0)) 
 		{
 			Vector3 clickPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			RaycastHit2D hitInfo = Physics2D.Raycast(clickPoint, Vector2.zero);
@@ -198,7 +198,7 @@ public class CardScript : MonoBehaviour
 					// both cards vanish; click input reopens at 0.61 s, just after they are gone.
 					Destroy(find01, 0.6f);
 					Destroy(find02, 0.6f);
-					vsego = ( vsego - 2 );
+					cardsLeft = ( cardsLeft - 2 );
 					StartCoroutine(gamePauseClick(0.61f));
 			    }
 			    // Both cards go back to layer 0 once the pair is resolved; layer 2 was only set
@@ -210,7 +210,7 @@ public class CardScript : MonoBehaviour
 				mouseClick = true;
 		}
 		// Runs once per finished game, because gameBegin drops to 0 here.
-		if ((vsego == 0) && (gameBegin == 2)) 
+		if ((cardsLeft == 0) && (gameBegin == 2)) 
 		{
 			ScriptFSM.Fsm.SetState("PauseButton");
 			if (res == 768)
@@ -340,8 +340,8 @@ public class CardScript : MonoBehaviour
 		}
 		animalNames.Clear();
 		positions.Clear();
-		// vsego is set only after all cards exist; Update treats 0 as the end of a game.
-		vsego = cardCount;
+		// cardsLeft is set only after all cards exist; Update treats 0 as the end of a game.
+		cardsLeft = cardCount;
 		StartGame();
 	}
 

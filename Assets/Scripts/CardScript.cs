@@ -234,7 +234,7 @@ public class CardScript : MonoBehaviour
 		DestroyAll();
 		ArrayList animalNames = new ArrayList(new string[]{  "cat01", "cat02", "cow01", "cow02", "dog01", "dog02", "goose01", "goose02", "horse01", "horse02", "mouse01", "mouse02", "pig01", "pig02", "rabbit01", "rabbit02", "goat01", "goat02", "donkey01", "donkey02", "chicken01", "chicken02" });
 		// tNum must be 1 to 5; it indexes card and picks the card count and layout, and any other
-		// value leaves cardCount at 0 and positions empty.
+		// value throws here, as card has no such index.
 		int cardSize = card[tNum - 1];
 		gameNum = tNum;
 		int cardCount = 0 ;

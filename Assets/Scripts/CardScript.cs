@@ -30,7 +30,7 @@ public class CardScript : MonoBehaviour
 	private int seconds10;
 	private string timer;
 	private int res;
-	private int[] card = new int[5];
+	private int[] cardSizes = new int[5];
 	private Sprite[] AllSprites;
 	private float rel;
 	
@@ -82,7 +82,7 @@ public class CardScript : MonoBehaviour
 	
 	/// <summary>
 	/// Screens up to 768 pixels high use the small card set; taller ones use the double-size set.
-	/// card holds one size per board, indexed by tNum - 1.
+	/// cardSizes holds one size per board, indexed by tNum - 1.
 	/// </summary>
 	public virtual void Start() 
 	{
@@ -90,7 +90,7 @@ public class CardScript : MonoBehaviour
 		if (Screen.height <= 768)
 		{
 			res = 768;
-			card = new int[]{ 256, 170, 128, 105, 85 };
+			cardSizes = new int[]{ 256, 170, 128, 105, 85 };
 			// rel is the ratio of the real height to the authored height, e.g. 1080 / 1536 =
 			// 0.703.
 			rel = Screen.height / 768f;
@@ -98,7 +98,7 @@ public class CardScript : MonoBehaviour
 		else if (Screen.height > 768) 
 		{
 			res = 1536;
-			card = new int[]{ 512, 340, 256, 210, 170 };
+			cardSizes = new int[]{ 512, 340, 256, 210, 170 };
 			rel = Screen.height / 1536f;
 		}
 	}
@@ -233,9 +233,9 @@ public class CardScript : MonoBehaviour
 	{
 		DestroyAll();
 		ArrayList animalNames = new ArrayList(new string[]{  "cat01", "cat02", "cow01", "cow02", "dog01", "dog02", "goose01", "goose02", "horse01", "horse02", "mouse01", "mouse02", "pig01", "pig02", "rabbit01", "rabbit02", "goat01", "goat02", "donkey01", "donkey02", "chicken01", "chicken02" });
-		// tNum must be 1 to 5; it indexes card and picks the card count and layout, and any other
-		// value throws here, as card has no such index.
-		int cardSize = card[tNum - 1];
+		// tNum must be 1 to 5; it indexes cardSizes and picks the card count and layout, and any
+		// other value throws here, as cardSizes has no such index.
+		int cardSize = cardSizes[tNum - 1];
 		gameNum = tNum;
 		int cardCount = 0 ;
 		// Counts are 6, 12, 20, 30 and 42, all even, so every card has a partner.
